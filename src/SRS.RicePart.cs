@@ -20,6 +20,7 @@ public class RicePart : MonoBehaviour
         line = gameObject.AddComponent<LineRenderer>();
         // Requires allPath to hold at least one entry, otherwise indexing throws here.
         path = allPath[0].path;
+        besiePos = path.Select(p => (Vector2)p.localPosition).ToList();
     }
     public void SetLineParam(Material material, float lineSize)
     {

@@ -381,10 +381,8 @@ namespace Game2D.Game
                 car.onArived -= CarArrived;
               
                 Debug.Log(car.result);
-                // This uses a strict > while the mission check used <, so a result exactly at 0.75
-                // × valueWinMission counts as a mission win, yet the crew still goes through the
-                // injury roll.
-                if (car.result > 0.75f * loadParam.valueWinMission)
+                // The same bound as the mission check: a crew that won its mission comes home free.
+                if (car.result >= 0.75f * loadParam.valueWinMission)
                 {
 
                     car.manInCar.ForEach(p => {
@@ -438,9 +436,9 @@ namespace Game2D.Game
             // Points that already hold an active mission are excluded, so two missions never share
             // a point. It returns null when all points are taken, and callers must handle that.
             List<Transform> occupiedPoint = missions.Keys.Select(p => p.wakeUpTransform).ToList();//Массив занятых точек
-            List<Transform> notOccupiedPoint = crimePoint.Except(occupiedPoint).ToList(); //Массив свободных точек
+            Transform[] notOccupiedPoint = crimePoint.Except(occupiedPoint).ToArray(); //Массив свободных точек
            
-            if (notOccupiedPoint.Count == 0)
+            if (notOccupiedPoint.Length == 0)
             {
                 Debug.LogWarning("Не найдены свободные позиции для генерации миссии");
                 return null;

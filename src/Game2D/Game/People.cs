@@ -88,9 +88,9 @@ namespace Game2D.Game
                 {
                     withOutWorkTimer -= 60;
                     float chance = UnityEngine.Random.value;
-                    // Without perk 5 the roll is multiplied by the drink perk value, and with it
+                    // With perk 5 the roll is multiplied by the drink perk value, and without it
                     // the roll is left unchanged.
-                    chance *= !param.perks[5] ? 
+                    chance *= param.perks[5] ? 
                         PeopleManager.Instance.perks[PeopleManager.PerkPeople.drink].value : 1f;
 
                     if (chance < ShopController.Instance.playParam.chanceDrink)
@@ -213,9 +213,8 @@ namespace Game2D.Game
 
         public void Select(bool select)
         {
-            // The selection argument is ignored, and the state always becomes selected, skipping
-            // the setter's kill guard.
-            currentState = StatePeople.selected;
+            // Deselecting makes the person free again. It skips the setter's kill guard.
+            currentState = select ? StatePeople.selected : StatePeople.free;
             ShowState();
         }
 

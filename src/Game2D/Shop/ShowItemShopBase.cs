@@ -27,8 +27,7 @@ namespace Game2D.Shop
             return 0;
         }
         /// <summary>
-        /// With no prefab set, the first child tile becomes the template and this call returns
-        /// without building tiles.
+        /// With no prefab set, the first child tile becomes the template for the tiles built.
         /// </summary>
         public virtual void Initialize(ShopTab _tab)
         {
@@ -41,8 +40,8 @@ namespace Game2D.Shop
                     if (prefab==null)
                     {
                         Debug.LogError(("В магазине " + name + "  не найдены ShowItemElem для показа"),this);
+                        return;
                     }
-                    return;
                 }
                 itemsShow = new List<ShowItemElem>();
                 if (!inShop1Emem)
@@ -115,7 +114,7 @@ namespace Game2D.Shop
         
         public void Click(int elem)
         {
-            
+            shop.ClickItem(tab, elem);
         }
 
         public void OnDestroy()

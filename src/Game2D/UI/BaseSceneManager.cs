@@ -99,6 +99,7 @@ namespace Game2D.UI
         public virtual void Start()
         {
             DozHUDAPVH2072ZGvSh7378hewx7961nPCDA.AddOnLoadListener(LoadAdsEnd);
+            Initialize();
             ChangeParam();
         }
 

@@ -51,7 +51,8 @@ namespace Game2D.UI
             inited = true;
 
             ChangeParam();
-            btnMenu();
+            // Back from the game's shop (LoadByShop = 1) opens the shop, otherwise the main menu.
+            if (PlayerPrefs.GetInt("LoadByShop", 0) == 1) btnShop(); else btnMenu();
             // Continue is offered only when a saved MissionProgress is above 0.
             buttonContinue.SetActive(PlayerPrefs.GetFloat("MissionProgress", 0) > 0);
         }
