@@ -197,14 +197,14 @@ public static class Scenes
         UnityEventTools.AddBoolPersistentListener(Tap("CloseAid", aid.transform).onClick, aid.SetActive, false);
         tutor.typeWindows = new[] { aid };
 
-        game.popupPause = Go("Pause", canvas, false);
+        game.popupPause = Go("PauseWindow", canvas, false);
         Tap<bool>("Resume", game.popupPause.transform, game.ButtonPause, false);
         game.popupMoreGames = Go("MoreGames", canvas, false);
         Label("MoreGamesText", game.popupMoreGames.transform, "More games from us");
-        game.popupWin = Go("Win", canvas, false);
+        game.popupWin = Go("WinWindow", canvas, false);
         game.winInfo = Label("Score", game.popupWin.transform, "").gameObject.AddComponent<InfoText>();
         game.winInfo.meshTextMoney = game.winInfo.GetComponent<Text>();
-        game.popupLose = Go("Lose", canvas, false);
+        game.popupLose = Go("LoseWindow", canvas, false);
         Label("LoseText", game.popupLose.transform, "The city fell to crime");
         Tap("CloseLose", game.popupLose.transform, game.CloseLoseWind);
         foreach (var popup in new[] { game.popupPause, game.popupWin, game.popupLose })
