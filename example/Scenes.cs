@@ -45,11 +45,17 @@ public static class Scenes
         return button;
     }
 
-    public static Button Tap<T>(string name, Transform parent, UnityAction<T> call, T argument)
+    public static Button Tap(string name, Transform parent, UnityAction<int> call, int argument)
     {
         var button = Tap(name, parent);
-        if (argument is int i) UnityEventTools.AddIntPersistentListener(button.onClick, (UnityAction<int>)(object)call, i);
-        else UnityEventTools.AddBoolPersistentListener(button.onClick, (UnityAction<bool>)(object)call, (bool)(object)argument);
+        UnityEventTools.AddIntPersistentListener(button.onClick, call, argument);
+        return button;
+    }
+
+    public static Button Tap(string name, Transform parent, UnityAction<bool> call, bool argument)
+    {
+        var button = Tap(name, parent);
+        UnityEventTools.AddBoolPersistentListener(button.onClick, call, argument);
         return button;
     }
 
@@ -103,12 +109,12 @@ public static class Scenes
         menu.popupMainMenu = Go("MainMenu", canvas);
         Label("Title", menu.popupMainMenu.transform, "Police Dispatch");
         Tap("Play", menu.popupMainMenu.transform, menu.btnLevels);
-        menu.buttonContinue = Tap<int>("Continue", menu.popupMainMenu.transform, menu.StartLevel, 1).gameObject;
+        menu.buttonContinue = Tap("Continue", menu.popupMainMenu.transform, menu.StartLevel, 1).gameObject;
         Tap("Shop", menu.popupMainMenu.transform, menu.btnShop);
         Tap("ClearProgress", menu.popupMainMenu.transform, menu.ClearPrefs);
         Tap("Quit", menu.popupMainMenu.transform, menu.btnQuit);
         menu.popupLevels = Go("Levels", canvas, false);
-        Tap<int>("NewGame", menu.popupLevels.transform, menu.StartLevel, 0);
+        Tap("NewGame", menu.popupLevels.transform, menu.StartLevel, 0);
         Tap("Back", menu.popupLevels.transform, menu.btnMenu);
         menu.popupShop = shopWindow;
         Tap("Back", shopWindow.transform, menu.btnMenu);
@@ -128,7 +134,7 @@ public static class Scenes
         road.transform.SetParent(root);
         var game = Manager<GameManager>(root, out var canvas, out var shopWindow);
         game.popupShop = shopWindow;
-        Tap<bool>("CloseShop", shopWindow.transform, game.btnShop, false);
+        Tap("CloseShop", shopWindow.transform, game.btnShop, false);
         game.musicSource = Add<AudioSource>("Music", canvas);
         game.winSound = new AudioClip { name = "win" };
         game.loseSound = new AudioClip { name = "lose" };
@@ -136,14 +142,14 @@ public static class Scenes
 
         var missions = Add<MissionManager>("Missions", root);
         var ui = game.popupGameUi = Go("GameUi", canvas);
-        Tap<bool>("Shop", ui.transform, game.btnShop, true);
-        Tap<bool>("Pause", ui.transform, game.ButtonPause, true);
+        Tap("Shop", ui.transform, game.btnShop, true);
+        Tap("Pause", ui.transform, game.ButtonPause, true);
         missions.progressImage = Add<Image>("Progress", ui.transform);
         missions.startProgressColor = Color.red;
         missions.endProgressColor = new Color(0, 1, 0);
         for (int booster = 1; booster <= 2; booster++)
         {
-            var button = Tap<int>(booster == 1 ? "Swat" : "Speed", ui.transform, missions.UseBooster, booster);
+            var button = Tap(booster == 1 ? "Swat" : "Speed", ui.transform, missions.UseBooster, booster);
             button.gameObject.AddComponent<Image>();
             UnityEventTools.AddFloatPersistentListener(button.onClick, button.gameObject.AddComponent<btnCd>().SetTimer, 30);
         }
@@ -198,7 +204,7 @@ public static class Scenes
         tutor.typeWindows = new[] { aid };
 
         game.popupPause = Go("PauseWindow", canvas, false);
-        Tap<bool>("Resume", game.popupPause.transform, game.ButtonPause, false);
+        Tap("Resume", game.popupPause.transform, game.ButtonPause, false);
         game.popupMoreGames = Go("MoreGames", canvas, false);
         Label("MoreGamesText", game.popupMoreGames.transform, "More games from us");
         game.popupWin = Go("WinWindow", canvas, false);
@@ -210,9 +216,9 @@ public static class Scenes
         foreach (var popup in new[] { game.popupPause, game.popupWin, game.popupLose })
         {
             Tap("Restart", popup.transform, game.ButtonRestart);
-            Tap<bool>("ToMenu", popup.transform, game.ButtonMainMenu, true);
+            Tap("ToMenu", popup.transform, game.ButtonMainMenu, true);
         }
-        Tap<bool>("ToMenuShop", game.popupPause.transform, game.ButtonMainMenu, false);
+        Tap("ToMenuShop", game.popupPause.transform, game.ButtonMainMenu, false);
         root.gameObject.SetActive(true);
     }
 

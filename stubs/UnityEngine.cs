@@ -34,11 +34,16 @@ namespace UnityEngine
             scenes[name]();
         }
 
+        /// <summary>Runs frames for that much unscaled time.</summary>
         public static void Run(float seconds)
         {
             for (float t = step / 2; t < seconds; t += step) Frame();
         }
 
+        /// <summary>
+        /// One frame: Start for the new, Update, the UniRx timers (real time), tweens and coroutines
+        /// (scaled time), LateUpdate, then the destroys and a scene load that the frame asked for.
+        /// </summary>
         public static void Frame()
         {
             Time.deltaTime = step * Time.timeScale;
