@@ -19,6 +19,7 @@ public static class Scenes
     {
         Host.scenes["Menu"] = Menu;
         Host.scenes["Game"] = Game;
+        LayerMask.names[8] = "Race";
     }
 
     public static GameObject Go(string name, Transform parent, bool active = true)
@@ -233,15 +234,15 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Waypoints 3 apart on a 3 × 3 grid, each with a small collider tagged "Race"; the way tree
-    /// is made by the editor's buttons, as the scene was saved with it.
+    /// Waypoints 3 apart on a 3 × 3 grid, each with a small collider tagged "Race" on the Race
+    /// layer; the way tree is made by the editor's buttons, as the scene was saved with it.
     /// </summary>
-    static RoadManager BuildRoad()
+    public static RoadManager BuildRoad()
     {
         var road = new GameObject("Road").AddComponent<RoadManager>();
         road.wayPoints = Enumerable.Range(0, 9).Select(i =>
         {
-            var point = new GameObject("Waypoint") { tag = "Race" };
+            var point = new GameObject("Waypoint") { tag = "Race", layer = LayerMask.NameToLayer("Race") };
             point.transform.SetParent(road.transform);
             point.transform.position = new Vector3(i % 3 * 3, i / 3 * 3, 0);
             point.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);

@@ -22,8 +22,8 @@ public static class ArrayExtensions
             if (count < array.Length)
             {
                 T item = array.RandomItem();
-                // Draws again until an item not yet picked comes up.
-                while (retArray.Contains(item))
+                // Draws again until an item not among those picked so far comes up.
+                while (retArray[..i].Contains(item))
                 {
                     item = array.RandomItem();
                 }
@@ -50,7 +50,7 @@ public static class ArrayExtensions
                 T item = array.RandomItem();
                 if (!canRepeat)
                 {
-                    while (retArray.Contains(item))
+                    while (retArray[..i].Contains(item))
                     {
                         item = array.RandomItem();
                     }

@@ -181,9 +181,6 @@ public class MessagesController : MonoBehaviour
             yield return 0;
         }
         yield return new WaitForSeconds(2f);
-        // isShow is cleared before the fade-out. An Add that arrives during the fade-out therefore
-        // starts the next message immediately.
-        isShow = false;
         fadeColor.a = 0;
         toShow = 0.5f;
         while (toShow > 0)
@@ -193,7 +190,9 @@ public class MessagesController : MonoBehaviour
             textMassage.color = fadeColor;
             yield return 0;
         }
-        // Moves on to the next queued message, if there is one.
+        // isShow is cleared after the fade-out, so an Add during it waits its turn. Moves on to the
+        // next queued message, if there is one.
+        isShow = false;
         ShowMassage();
     }
 

@@ -170,6 +170,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         public string tag = "Untagged";
+        public int layer;
         public Transform transform { get; }
 
         /// <summary>A Transform type among the components (RectTransform for UI) replaces the plain Transform.</summary>

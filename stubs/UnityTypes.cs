@@ -135,6 +135,7 @@ namespace UnityEngine
         public AudioClip clip;
         public void Play() { }
         public void Pause() { }
+        public void UnPause() { }
     }
 
     public enum LineTextureMode { Stretch, Tile }
@@ -168,11 +169,14 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        /// <summary>The nearest active box the ray meets within distance; 0 when it starts inside one.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        /// <summary>
+        /// The nearest active box on a layer of layerMask that the ray meets within distance; 0 when
+        /// it starts inside one.
+        /// </summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var best = new RaycastHit2D { distance = float.MaxValue };
-            foreach (var box in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<BoxCollider2D>().Where(b => b.enabled))
+            foreach (var box in Host.objects.Where(g => g.activeInHierarchy && (layerMask & 1 << g.layer) != 0).SelectMany(g => g.components).OfType<BoxCollider2D>().Where(b => b.enabled))
             {
                 Vector2 center = box.transform.position;
                 float near = 0, far = distance;
@@ -192,8 +196,9 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-        public static int NameToLayer(string layerName) => Array.IndexOf(builtIn, layerName);
+        /// <summary>The project's 32 layer names: Unity's built-in ones, then user layers (8 on) that the host names.</summary>
+        public static readonly string[] names = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.Concat(new string[26]).ToArray();
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
     }
 
     public static class PlayerPrefs

@@ -154,15 +154,18 @@ public class MissionTests : SceneTest
         Assert.True(game = Find<GameManager>());
         Assert.Equal((true, 0f), (game.popupLose.activeSelf, Time.timeScale));
         Tap("CloseLose");
-        Assert.Equal((false, 1f), (game.popupLose.activeSelf, Time.timeScale));
+        Assert.Equal((false, false, 1f), (game.popupLose.activeSelf, game.popupMoreGames.activeSelf, Time.timeScale));
     }
 
     [Fact]
-    public void The_road_way_runs_from_the_start_to_the_waypoint_nearest_the_target()
+    public void The_road_way_runs_from_the_start_to_the_waypoint_nearest_the_target_past_colliders_off_the_road()
     {
+        new GameObject("Blocker").AddComponent<BoxCollider2D>().transform.position = new Vector3(1.5f, 0, 0);
+        Scenes.BuildRoad().GetWayToTarget(new Vector3(3, 0, 0), out float distance);
+        Assert.Equal(3, distance, 4);
         LoadGame();
         var road = Find<RoadManager>();
-        var way = road.GetWayToTarget(new Vector3(6.2f, 5.6f, 0), out float distance);
+        var way = road.GetWayToTarget(new Vector3(6.2f, 5.6f, 0), out distance);
         Assert.Equal(road.startPoint, way[0]);
         Assert.Equal(new Vector3(6, 6, 0), way.Last().position);
         Assert.Equal(5, way.Count);

@@ -20,12 +20,16 @@ public class ShopTests : SceneTest
         var template = Scenes.Add<ShowItemElem>("Item", panel.transform);
         template.name = Scenes.Label("Name", template.transform, "");
         template.costText = Scenes.Label("Cost", template.transform, "");
-        shop.tabs = new[] { new ShopTab { name = "Items", itemShopPanel = panel } };
+        var listed = Scenes.Add<ShowItemShopBase>("Listed", manager.transform);
+        listed.itemsShow = new[] { Scenes.Add<ShowItemElem>("A", listed.transform), Scenes.Add<ShowItemElem>("B", listed.transform) }.ToList();
+        listed.itemsShow.ForEach(t => (t.name, t.costText) = (Scenes.Label("Name", t.transform, ""), Scenes.Label("Cost", t.transform, "")));
+        shop.tabs = new[] { new ShopTab { name = "Items", itemShopPanel = panel }, new ShopTab { name = "Items", itemShopPanel = listed } };
         root.gameObject.SetActive(true);
         Host.Frame();
         Assert.False(template.gameObject.activeSelf);
         Assert.Equal(new[] { "Radio", "Body armor", "Patrol dog", "Helicopter" }, Shown(panel, t => t.name.text));
         Assert.Equal(new[] { "0", "0", "0", "0" }, Shown(panel, t => t.costText.text));
+        Assert.Equal(new[] { "Radio", "Body armor" }, Shown(listed, t => t.name.text));
     }
 
     [Fact]
@@ -54,11 +58,12 @@ public class ShopTests : SceneTest
     }
 
     [Fact]
-    public void A_tab_whose_sheet_is_missing_logs_its_error()
+    public void A_tab_whose_sheet_is_missing_logs_its_error_and_the_game_still_loads()
     {
         Host.LoadScene("Game");
         Find<ShopController>().tabs[0].name = "Missing";
         Host.Frame();
         Assert.Contains("Данные с облака не записались", log.ToString());
+        Assert.Equal(4, PeopleManager.Instance.peoples.Count);
     }
 }

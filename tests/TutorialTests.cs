@@ -10,7 +10,7 @@ using Xunit;
 public class TutorialTests : SceneTest
 {
     [Fact]
-    public void A_tutorial_button_reports_its_taps_to_the_tutorial_only()
+    public void A_tutorial_button_reports_each_tap_once_and_to_the_tutorial_only()
     {
         var root = Scenes.Root("Root");
         var tutor = Scenes.Add<TutorialController>("Tutorial", root);
@@ -22,10 +22,8 @@ public class TutorialTests : SceneTest
         button.gameObject.AddComponent<TutorSendClick>();
         root.gameObject.SetActive(true);
         Host.Frame();
-        button.GetComponent<TutorSendClick>().OnPointerDown(null);
-        Assert.True(windows[1].activeSelf);
-        button.onClick.Invoke();
-        Assert.Equal((true, true), (windows[2].activeSelf, marker.activeSelf));
+        Tap("Next");
+        Assert.Equal((true, false, true), (windows[1].activeSelf, windows[2].activeSelf, marker.activeSelf));
     }
 
     [Fact]

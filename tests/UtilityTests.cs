@@ -26,6 +26,9 @@ public class UtilityTests : SceneTest
         var many = items.RandomArray(8);
         Assert.Equal(8, many.Length);
         Assert.All(many, i => Assert.Contains(i, items));
+        int[] withDefault = { 0, 1, 2 };
+        Assert.Contains(0, Enumerable.Range(0, 10).SelectMany(_ => withDefault.RandomArray(2)));
+        Assert.Contains(0, Enumerable.Range(0, 10).SelectMany(_ => withDefault.RandomArray(2, false)));
         Assert.False(new string[] { "a", null }.Contains<string>(null));
         Assert.True(new[] { "a", "b" }.Contains<string>("b"));
         var root = Scenes.Root("Root");

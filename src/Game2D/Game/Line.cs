@@ -30,7 +30,7 @@ namespace Game2D.Game
             float k = (startPoint.y - endPoint.y) / (startPoint.x - endPoint.x);
 
             var check = kPoint > k;
-            if (checkUp && check != false || checkUp && check != false)
+            if (checkUp && check != false || !checkUp && check == false)
             {
                 return true;
             }

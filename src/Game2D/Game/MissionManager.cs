@@ -94,6 +94,8 @@ namespace Game2D.Game
             if (dispCheckGround != null)
                 dispCheckGround.Dispose();
             ShopController.onLoad -= Init;
+            // Init has not run yet when the shop never loaded.
+            if (missions == null) return;
             foreach (var miss in missions.Keys)
             {
                 miss.onComplete -= CompleteMission;

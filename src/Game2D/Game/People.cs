@@ -213,8 +213,8 @@ namespace Game2D.Game
 
         public void Select(bool select)
         {
-            // Deselecting makes the person free again. It skips the setter's kill guard.
-            currentState = select ? StatePeople.selected : StatePeople.free;
+            // Deselecting makes the person free again. The setter keeps a killed person dead.
+            State = select ? StatePeople.selected : StatePeople.free;
             ShowState();
         }
 

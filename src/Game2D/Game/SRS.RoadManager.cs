@@ -124,8 +124,8 @@ namespace Game2D.Game
                 foreach (var dir in directionRay)
                 {
                     // Starting 0.3 units out from the point's centre, the ray casts 10 units in
-                    // each of the four directions.
-                    hit = Physics2D.Raycast((Vector2)cur.position + dir * .3f, dir, 10);
+                    // each of the four directions, against the Race layer only.
+                    hit = Physics2D.Raycast((Vector2)cur.position + dir * .3f, dir, 10, raceMask);
                     if (hit && hit.collider.CompareTag("Race"))
                     {
                         Transform tr = hit.collider.transform;

@@ -43,6 +43,7 @@ namespace Game2D.Shop
                 if ( shopLoadData ==null )
                 {
                     Debug.Log("Данные с облака не записались в словварь,  возможно имя магазина указано не верно");
+                    return;
                 }
                 if (!useCloud)
                 {

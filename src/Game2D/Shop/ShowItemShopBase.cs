@@ -59,8 +59,9 @@ namespace Game2D.Shop
                 }
                 
             }
-            // The template stays hidden so it is not shown as an extra tile.
-            prefab.gameObject.SetActive(false);
+            // The template stays hidden so it is not shown as an extra tile; tiles listed in the
+            // inspector need none.
+            if (prefab != null) prefab.gameObject.SetActive(false);
             for (int i = 0; i < itemsShow.Count; i++)
             {
                 // The guard keeps repeated Initialize calls from subscribing Click twice.

@@ -23,7 +23,8 @@ namespace Game2D.Tutor
         }
         public void OnPointerDown(PointerEventData eventData)
         {
-            Click(type);
+            // A button reports through its click only, so a tap is reported once.
+            if (GetComponent<Button>() == null) Click(type);
         }
         public void BtnClick()
         {

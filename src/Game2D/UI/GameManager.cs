@@ -188,12 +188,14 @@ namespace Game2D.UI
         }
 
         /// <summary>
-        /// Only resumes time and hides the popup. currentMenu stays LoseWindow.
+        /// Resumes time and the music and hides the popups. currentMenu stays LoseWindow.
         /// </summary>
         public void CloseLoseWind()
         {
             Time.timeScale = 1;
+            musicSource.UnPause();
             popupLose.SetActive(false);
+            popupMoreGames.SetActive(false);
         }
 
         public void Lose()
