@@ -215,7 +215,6 @@ namespace Game2D.Game
         {
             // Deselecting makes the person free again. The setter keeps a killed person dead.
             State = select ? StatePeople.selected : StatePeople.free;
-            ShowState();
         }
 
         public void Click()
