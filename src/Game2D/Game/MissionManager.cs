@@ -156,13 +156,12 @@ namespace Game2D.Game
         public void TutorGenerateMission()
         {
             gM.btnShop(false); 
-            var mission = GenerateMission();
+            GenerateMission();
         }
 
         public void TutorShowMission()
         {
-            ShowMissionWindows(missions.Keys.First(p => 
-            true));
+            ShowMissionWindows(missions.Keys.First());
         }
 
         public void ShowMissionWindows(Mission mission)

@@ -107,8 +107,8 @@ namespace Game2D.Shop
                 }
 
                 // A bountElement value of 1 marks the item as unlocked.
-                itemsShow[i].isOpen = tab.saveContainer.bountElement[i] == 1 ? true : false;
-                itemsShow[i].isSelect = tab.saveContainer.selectedElement == i ? true : false;
+                itemsShow[i].isOpen = tab.saveContainer.bountElement[i] == 1;
+                itemsShow[i].isSelect = tab.saveContainer.selectedElement == i;
                 itemsShow[i].Show();
             }
         }
