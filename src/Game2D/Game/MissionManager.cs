@@ -319,7 +319,7 @@ namespace Game2D.Game
             {
                 man.State = People.StatePeople.drive;
 
-                if (man.param.perks[9] || man.param.perks[2])
+                if (man.param.perks[(int)PeopleManager.PerkPeople.driver] || man.param.perks[(int)PeopleManager.PerkPeople.vest])
                     {
                     vest = true; 
                 }

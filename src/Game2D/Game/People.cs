@@ -88,9 +88,9 @@ namespace Game2D.Game
                 {
                     withOutWorkTimer -= 60;
                     float chance = UnityEngine.Random.value;
-                    // With perk 5 the roll is multiplied by the drink perk value, and without it
+                    // With the drink perk the roll is multiplied by its value, and without it
                     // the roll is left unchanged.
-                    chance *= param.perks[5] ? 
+                    chance *= param.perks[(int)PeopleManager.PerkPeople.drink] ? 
                         PeopleManager.Instance.perks[PeopleManager.PerkPeople.drink].value : 1f;
 
                     if (chance < ShopController.Instance.playParam.chanceDrink)
@@ -200,9 +200,10 @@ namespace Game2D.Game
 
             for (int i = 0; i < param.perks.Length; i++)
             {
-                // Perks 9, 2 and 5 change speed or drinking rather than force, so they are left
-                // out of the multiplier.
-                if ((i == 9) || (i == 2) || (i == 5)) continue;
+                // The driver, vest and drink perks change speed or drinking rather than force, so
+                // they are left out of the multiplier.
+                if ((i == (int)PeopleManager.PerkPeople.driver) || (i == (int)PeopleManager.PerkPeople.vest)
+                    || (i == (int)PeopleManager.PerkPeople.drink)) continue;
                 if (param.perks[i])
                 {
                     force *= PeopleManager.Instance.perks[(PeopleManager.PerkPeople)i].value;

@@ -15,7 +15,7 @@ namespace Game2D.Game
     public class PeopleManager : MonoBehaviourSingleton<PeopleManager>
     {
         /// <summary>
-        /// One per slot of PeopleParam.perks. Slots 2 and 9 speed the car, 5 is the drink perk.
+        /// One per slot of PeopleParam.perks. The vest and driver perks speed the car.
         /// </summary>
         public enum PerkPeople
         {
